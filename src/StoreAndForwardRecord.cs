@@ -31,13 +31,13 @@ namespace TaldeTo
 		////////////  FILE I/O /////////////
 
 		public string ToXML() {
-			// Field order matches the read side only by tag name; FromXML looks tags up by name,
-			// so order is not relied on when reading.
+			// FromXML looks tags up by name and takes the first one, and req holds a state tag of
+			// its own, so state is written before req.
 			string xml = Utility.xml("id", StoredTransactionId.ToString(), true) 
+					   + Utility.xml("state", State, true)
 					   + Utility.xml("req", Req.ToXML(), true)
 					   + Utility.xml("signature", Signature, true)
 					   + Utility.xml("created", Created, true)
-					   + Utility.xml("state", State, true)
 					   + Utility.xml("filename", Filename, true);
 			
 			return Utility.xml("StoredTransaction", xml, true);

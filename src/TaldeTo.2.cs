@@ -62,9 +62,11 @@ namespace TaldeTo
 		public bool UsePreconfigProxy { 
 			get { return _usePreconfigProxy; } 
 			set {
+				// Each service's setter writes back to this property, so an unchanged value ends
+				// that round trip here. Services read the flag from here, so ones created later
+				// see it too.
+				if (_usePreconfigProxy == value) return;
 				_usePreconfigProxy = value;
-				// Only services already created are updated here; ones created later by their
-				// getters do not receive this flag.
 				if (_Login != null) _Login.UsePreconfigProxy = _usePreconfigProxy;
 				if (_Transact != null) _Transact.UsePreconfigProxy = _usePreconfigProxy;
 				if (_Reports != null) _Reports.UsePreconfigProxy = _usePreconfigProxy;
