@@ -11,6 +11,11 @@
 // - the surcharge is 3% of the amount of a card SALE, 0.00 for anything else;
 // - a card number of 6 digits or more is one BIN record: a health card when it begins with 6,
 //   credit when it begins with 3, 4 or 5, debit otherwise.
+// - an unknown gateid or sessionid is an Error; on the paths that answer plain text or an image,
+//   every refusal is an HTTP 404 with a short text instead;
+// - a message channel (email, SMS, copy) asked for with 1 or a word beginning with Y or T is sent
+//   when its address is given, and is an error when it is empty.
+// The session, image, receipt and extra-data paths are in SessionsAndImages.cs.
 // Usage: mono Gateway.exe [port]   (port 8123 when none is given)
 using System;
 using System.Collections.Generic;
@@ -55,6 +60,10 @@ namespace Stubs
             public int batchid;
             public string cardtype;
             public string emvtags = "";
+            /// <summary>
+            /// Uploaded images by kind (Check, Signature, Receipt): the file type and the bytes.
+            /// </summary>
+            public Dictionary<string, KeyValuePair<string, byte[]>> images = new Dictionary<string, KeyValuePair<string, byte[]>>(StringComparer.OrdinalIgnoreCase);
             /// <summary>
             /// The tags of a report row that do not change after the sale, in order.
             /// </summary>
@@ -105,6 +114,26 @@ namespace Stubs
                 { "/wswebservices/reports.asmx/GetDailySummary", GetDailySummary },
                 { "/wswebservices/reports.asmx/GetOpenBatch2", GetOpenBatch },
                 { "/wswebservices/reports.asmx/GetClosedBatchTransactions2", GetClosedBatchTransactions },
+                { "/soft/createsession.asp", CreateSession },
+                { "/soft/checksession.asp", CheckSession },
+                { "/soft/sendsession.asp", SendSession },
+                { "/wswebservices/sessions.asmx/SearchSessions", SearchSessions },
+                { "/wswebservices/sessions.asmx/GetSessionFields", GetSessionFields },
+                { "/soft/spawnsession.asp", SpawnSession },
+                { "/soft/cancelsession.asp", CancelSession },
+                { "/soft/destroysession.asp", DestroySession },
+                { "/wswebservices/images.asmx/UploadCheck", form => Upload(form, "Check") },
+                { "/wswebservices/images.asmx/UploadSignature", form => Upload(form, "Signature") },
+                { "/wswebservices/images.asmx/UploadReceipt", form => Upload(form, "Receipt") },
+                { "/wswebservices/images.asmx/DownloadCheck", form => Download(form, "Check") },
+                { "/wswebservices/images.asmx/DownloadSignature", form => Download(form, "Signature") },
+                { "/wswebservices/images.asmx/DownloadReceipt", form => Download(form, "Receipt") },
+                { "/wswebservices/GetSignatureImage.ashx", GetSignatureImage },
+                { "/wswebservices/getreceipt.asp", GetReceipt },
+                { "/wswebservices/GetEMVReceiptData.asp", GetEMVReceiptData },
+                { "/wswebservices/sendreceipt.asp", SendReceipt },
+                { "/wswebservices/setextra.asp", SetExtra },
+                { "/wswebservices/getextra.asp", GetExtra },
             };
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
@@ -146,6 +175,11 @@ namespace Stubs
                 {
                     if (form.ContainsKey("username") && form.Get("username").Trim() == "") throw new Refusal("username is required");
                     answer = path(form);
+                }
+                catch (Refusal refusal) when (Plain(context.Request.Url.AbsolutePath, form))
+                {
+                    status = 404;
+                    answer = refusal.Message;
                 }
                 catch (Refusal refusal)
                 {
@@ -263,6 +297,15 @@ namespace Stubs
             if (number.StartsWith("34") || number.StartsWith("37")) return "AMEX";
             if (number.StartsWith("6")) return "DISC";
             return "";
+        }
+
+        /// <summary>
+        /// 1 or a word beginning with Y or T.
+        /// </summary>
+        static bool Yes(string text)
+        {
+            string upper = text.Trim().ToUpper();
+            return upper == "1" || upper.StartsWith("Y") || upper.StartsWith("T");
         }
 
         static string TransType(Fields fields)
