@@ -226,8 +226,8 @@ namespace TaldeTo
         /// </summary>
         public static bool safe_str_to_bool(string value, bool defaultvalue)
         {
+            if (yesno(value) == "yes") return true;
             string upper = (value ?? "").Trim().ToUpper();
-            if (upper == "1" || upper.StartsWith("Y") || upper.StartsWith("T")) return true;
             if (upper == "0" || upper.StartsWith("N") || upper.StartsWith("F")) return false;
             return defaultvalue;
         }

@@ -463,7 +463,7 @@ namespace Stubs
         object SearchTransactions(Fields form)
         {
             Fields search = Elements(Elements(form.Get("searchxml")).Get("search"));
-            IEnumerable<Transaction> found = transactions.Where(t => Within(form, t.date) && Matches(t, search));
+            IEnumerable<Transaction> found = transactions.Where(t => Within(form, t.date) && Matches(search, TransactionFilters, filter => t.tags.Get(filter == "server" ? "clerkname" : filter == "cardpart" ? "last4" : filter)));
             found = search.Get("reverseorder") == "1" ? found.OrderByDescending(t => t.gateid) : found.OrderBy(t => t.gateid);
             int maxrecords = Int(form.Get("maxrecords"));
             if (maxrecords > 0) found = found.Take(maxrecords);
@@ -471,17 +471,19 @@ namespace Stubs
             return Success(X("Transactions", Rows("Transaction", found)));
         }
 
+        static readonly string[] TransactionFilters = { "gateid", "firstname", "lastname", "amount", "cardpart", "transtype", "clienttransref", "server", "approved", "siteid" };
+
         /// <summary>
-        /// Whether a transaction meets every filter of a search that is neither empty nor 0.
+        /// Whether what have gives for each filter of a search that is neither empty nor 0 is the
+        /// same: amounts as numbers, everything else as text ignoring case.
         /// </summary>
-        static bool Matches(Transaction transaction, Fields search)
+        static bool Matches(Fields search, string[] filters, Func<string, string> have)
         {
-            foreach (string filter in new[] { "gateid", "firstname", "lastname", "amount", "cardpart", "transtype", "clienttransref", "server", "approved", "siteid" })
+            foreach (string filter in filters)
             {
                 string wanted = search.Get(filter).Trim();
                 if (wanted == "" || wanted == "0") continue;
-                string have = transaction.tags.Get(filter == "server" ? "clerkname" : filter == "cardpart" ? "last4" : filter);
-                bool same = filter == "amount" ? Number(wanted) == Number(have) : String.Equals(wanted, have, StringComparison.OrdinalIgnoreCase);
+                bool same = filter == "amount" ? Number(wanted) == Number(have(filter)) : String.Equals(wanted, have(filter), StringComparison.OrdinalIgnoreCase);
                 if (!same) return false;
             }
             return true;

@@ -83,7 +83,7 @@ namespace Stubs
         object CheckSession(Fields form)
         {
             Session session = FindSession(form.Get("sessionid"));
-            string block = X("sessionid", session.sessionid) + X("completed", session.completed ? "yes" : "no") + X("approved", "")
+            string block = X("sessionid", session.sessionid) + X("completed", SessionValue(session, "completed")) + X("approved", "")
                 + X("transtype", session.fields.Get("transtype")) + X("amount", session.fields.Get("amount"));
             foreach (var field in session.fields.Where(f => !SessionFixed.Contains(f.Key, StringComparer.OrdinalIgnoreCase))) block += X(field.Key, field.Value);
             return Success(X("datablock", block));
@@ -100,25 +100,21 @@ namespace Stubs
         object SearchSessions(Fields form)
         {
             Fields search = Elements(Elements(form.Get("searchxml")).Get("search"));
-            IEnumerable<Session> found = sessions.Where(s => Within(form, s.date) && SessionMatches(s, search));
+            IEnumerable<Session> found = sessions.Where(s => Within(form, s.date) && Matches(search, SessionFilters, filter => SessionValue(s, filter)));
             if (search.Get("reverseorder") == "1") found = found.Reverse();
             var rows = found.Select(s => X("session", X("sessionid", s.sessionid) + X("date", s.date.ToString("MM/dd/yyyy HH:mm:ss", Invariant))
-                + String.Concat(SessionFixed.Select(name => X(name, s.fields.Get(name)))) + X("completed", s.completed ? "yes" : "no") + X("cancelled", s.cancelled ? "yes" : "no")));
+                + String.Concat(SessionFixed.Select(name => X(name, s.fields.Get(name)))) + X("completed", SessionValue(s, "completed")) + X("cancelled", SessionValue(s, "cancelled"))));
             return Success(X("Sessions", String.Concat(rows)));
         }
 
-        static bool SessionMatches(Session session, Fields search)
+        static readonly string[] SessionFilters = { "sessionid", "amount", "transtype", "completed", "cancelled", "clientid", "siteid" };
+
+        static string SessionValue(Session session, string name)
         {
-            foreach (string filter in new[] { "sessionid", "amount", "transtype", "completed", "cancelled", "clientid", "siteid" })
-            {
-                string wanted = search.Get(filter).Trim();
-                if (wanted == "" || wanted == "0") continue;
-                string have = filter == "sessionid" ? session.sessionid : filter == "completed" ? (session.completed ? "yes" : "no")
-                    : filter == "cancelled" ? (session.cancelled ? "yes" : "no") : session.fields.Get(filter);
-                bool same = filter == "amount" ? Number(wanted) == Number(have) : String.Equals(wanted, have, StringComparison.OrdinalIgnoreCase);
-                if (!same) return false;
-            }
-            return true;
+            if (name == "sessionid") return session.sessionid;
+            if (name == "completed") return session.completed ? "yes" : "no";
+            if (name == "cancelled") return session.cancelled ? "yes" : "no";
+            return session.fields.Get(name);
         }
 
         object GetSessionFields(Fields form)
@@ -204,7 +200,7 @@ namespace Stubs
 
         object GetReceipt(Fields form)
         {
-            return String.Concat(Receipt(Find(Int(form.Get("gateid")))).Select(line => line.Key + ": " + line.Value + "\n"));
+            return Text(Receipt(Find(Int(form.Get("gateid")))));
         }
 
         object GetEMVReceiptData(Fields form)
@@ -213,6 +209,11 @@ namespace Stubs
             Fields lines = Receipt(transaction);
             lines.Add("emvtags", transaction.emvtags);
             if (XmlWanted(form)) return Success(X("datablock", String.Concat(lines.Select(line => X(line.Key, line.Value)))));
+            return Text(lines);
+        }
+
+        static string Text(Fields lines)
+        {
             return String.Concat(lines.Select(line => line.Key + ": " + line.Value + "\n"));
         }
 
