@@ -815,7 +815,7 @@ namespace TaldeTo
 				return (
 				  Utility.parameters(Utility.required("username", Utility.UrlEncode(username))
 				 +Utility.and(Utility.defaulted("password", Utility.UrlEncode(password), ""))
-				 +Utility.and(Utility.defaulted("clientid", Utility.UrlEncode(clientid), String.IsNullOrEmpty(clientid)?"0":Utility.UrlEncode(clientid)))
+				 +Utility.and(Utility.defaulted("clientid", String.IsNullOrEmpty(clientid)?"0":Utility.UrlEncode(clientid), "0"))
 				 +Utility.and(Utility.required("gateid", Utility.UrlEncode(gateid.ToString())))
 				 +Utility.and(Utility.required("xml", Utility.UrlEncode(xml)))
 				)) ; 

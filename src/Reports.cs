@@ -944,6 +944,7 @@ namespace TaldeTo
 																					Utility.xml("city", city, true) +
 																					Utility.xml("state", state, true) +
 																					Utility.xml("zip", zip, true) +
+																					Utility.xml("email", email, true) +
 																					Utility.xml("amount", amount, true) +
 																					Utility.xml("clienttransref", clienttransref, true) +
 																					Utility.xml("transtype", transtype, true) +
@@ -1351,6 +1352,7 @@ namespace TaldeTo
                         transaction.phone = Utility.XMLExtract(_Transaction, "phone");
                         transaction.email = Utility.XMLExtract(_Transaction, "email");
                         transaction.proc_response = Utility.XMLExtract(_Transaction, "proc_response");
+                        transaction.clerkname = Utility.XMLExtract(_Transaction, "clerkname");
                         transaction.po = Utility.XMLExtract(_Transaction, "po");
                         transaction.salestax = Utility.XMLExtract(_Transaction, "salestax");
                         transaction.salestaxtype = Utility.XMLExtract(_Transaction, "salestaxtype");

@@ -228,7 +228,7 @@ namespace TaldeTo
                             + Utility.xml("gateid", gateid.ToString(), true)
                             + Utility.xml("completed", completed.ToString(), true)
                             + Utility.xml("cancelled", cancelled.ToString(), true)
-                            + Utility.xml("reverseorder", "1", true)
+                            + Utility.xml("reverseorder", reverseorder, true)
                         , false)))
                     );
                 return xml;
@@ -920,7 +920,7 @@ namespace TaldeTo
             var reply = new SendSessionReply();
             string url = statsURL + "/soft/sendsession.asp";
             string content = "";
-            content += "clientid=" + Utility.UrlEncode(request.username);
+            content += "username=" + Utility.UrlEncode(request.username);
             content += "&password=" + Utility.UrlEncode(request.password);
             content += "&sessionid=" + Utility.UrlEncode(request.sessionid);
             content += "&message=" + Utility.UrlEncode(request.message);

@@ -471,7 +471,7 @@ namespace Stubs
             return Success(X("Transactions", Rows("Transaction", found)));
         }
 
-        static readonly string[] TransactionFilters = { "gateid", "firstname", "lastname", "amount", "cardpart", "transtype", "clienttransref", "server", "approved", "siteid" };
+        static readonly string[] TransactionFilters = { "gateid", "firstname", "lastname", "amount", "cardpart", "email", "transtype", "clienttransref", "server", "approved", "siteid" };
 
         /// <summary>
         /// Whether what have gives for each filter of a search that is neither empty nor 0 is the

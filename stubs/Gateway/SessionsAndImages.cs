@@ -91,8 +91,6 @@ namespace Stubs
 
         object SendSession(Fields form)
         {
-            // The library sends the user under clientid on this path.
-            if (form.Get("clientid").Trim() == "") throw new Refusal("username is required");
             Session session = FindSession(form.Get("sessionid"));
             return Success(X("sessionid", session.sessionid) + Sent("email_result", form.Get("send_email"), form.Get("email")) + Sent("sms_result", form.Get("send_sms"), form.Get("phone")));
         }

@@ -42,7 +42,7 @@ namespace TaldeToTests
             return port;
         }
 
-        protected Transact.ProcessTransactionReply Sale(string cardnumber, string amount = "10.00", string transtype = "SALE", string lastname = "Smith")
+        protected Transact.ProcessTransactionReply Sale(string cardnumber, string amount = "10.00", string transtype = "SALE", string lastname = "Smith", string email = "")
         {
             var request = new Transact.ProcessTransactionRequest("merchant", "secret");
             request.siteid = 5;
@@ -54,6 +54,7 @@ namespace TaldeToTests
             request.firstname = "Ann";
             request.lastname = lastname;
             request.clerkname = "Bo";
+            request.email = email;
             return root.Transact.ProcessTransaction(request);
         }
 

@@ -98,15 +98,18 @@ namespace TaldeToTests
             int gateid = SaleId();
             root.Transact.ProcessTransactionCompletion(new Transact.ProcessTransactionCompletionRequest { username = "merchant", gateid = gateid, emvtags = "9F2608ABCD" });
 
+            root.debug = true;
             var xml = root.Images.GetEMVReceiptData(new Images.GetEMVReceiptDataRequest("merchant", "", "secret", gateid, "Yes"));
             Assert.Equal("Success", xml.response);
             Assert.StartsWith("<datablock>", xml.receipttext);
             Assert.Contains("<emvtags>9F2608ABCD</emvtags>", xml.receipttext);
+            Assert.DoesNotContain("clientid", xml.senddata);
 
-            var text = root.Images.GetEMVReceiptData(new Images.GetEMVReceiptDataRequest("merchant", "", "secret", gateid, "No"));
+            var text = root.Images.GetEMVReceiptData(new Images.GetEMVReceiptDataRequest("merchant", "12", "secret", gateid, "No"));
             Assert.Equal("Success", text.response);
             Assert.Contains("emvtags: 9F2608ABCD", text.receipttext);
             Assert.DoesNotContain("<", text.receipttext);
+            Assert.Contains("clientid=12", text.senddata);
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace TaldeToTests
             Assert.Equal("MC", reply.transaction.cardtype);
             Assert.Equal("22.00", reply.transaction.amount);
             Assert.Equal("Jones", reply.transaction.lastname);
+            Assert.Equal("Bo", reply.transaction.clerkname);
             Assert.Equal("no", reply.transaction.voided);
             Assert.Equal(reply.transaction.gateid, root.Reports.GetTransactionDetails3(request).transaction.gateid);
         }
@@ -27,8 +28,8 @@ namespace TaldeToTests
         [Fact]
         public void SearchFindsRecordsOrCountsThem()
         {
-            Sale(Visa, "10.00", lastname: "Smith");
-            Sale(Visa, "20.00", lastname: "Jones");
+            Sale(Visa, "10.00", lastname: "Smith", email: "ann@example.com");
+            Sale(Visa, "20.00", lastname: "Jones", email: "bo@example.com");
             Sale(MasterCard, "30.00", lastname: "Smith");
             var request = new Reports.SearchTransactionsRequest { username = "merchant", lastname = "smith" };
 
@@ -42,6 +43,10 @@ namespace TaldeToTests
             var count = root.Reports.SearchTransactions4(request);
             Assert.Equal("2", count.recordcount);
             Assert.Empty(count.transactions);
+
+            var byEmail = root.Reports.SearchTransactions(new Reports.SearchTransactionsRequest { username = "merchant", email = "bo@example.com" });
+            Assert.Equal("20.00", byEmail.transactions[0].amount);
+            Assert.Single(byEmail.transactions);
         }
 
         [Fact]

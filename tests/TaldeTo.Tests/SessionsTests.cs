@@ -73,21 +73,24 @@ namespace TaldeToTests
             Assert.Equal("sent", reply.email_result.status);
             Assert.Contains("ann@example.com", reply.email_result.info);
             Assert.Equal("error", reply.sms_result.status);
+
+            request.username = "";
+            Assert.Equal("Error", root.Sessions.SendSession(request).response);
         }
 
         [Fact]
-        public void SearchSessionsFiltersAndPutsNewestFirst()
+        public void SearchSessionsFiltersAndKeepsTheAskedOrder()
         {
             string first = Create("10.00");
             Create("20.00", "AUTH");
             string third = Create("30.00");
 
-            var reply = root.Sessions.SearchSessions(new Sessions.SearchSessionsRequest { username = "merchant", transtype = "SALE" });
+            var reply = root.Sessions.SearchSessions(new Sessions.SearchSessionsRequest { username = "merchant", transtype = "SALE", reverseorder = "0" });
 
             Assert.Equal("Success", reply.response);
-            Assert.Equal(new[] { third, first }, new[] { reply.sessions[0].sessionid, reply.sessions[1].sessionid });
+            Assert.Equal(new[] { first, third }, new[] { reply.sessions[0].sessionid, reply.sessions[1].sessionid });
             Assert.Equal(2, reply.sessions.Count);
-            Assert.Equal("30.00", reply.sessions[0].amount);
+            Assert.Equal("30.00", reply.sessions[1].amount);
             Assert.Equal(5, reply.sessions[0].siteid);
         }
 
