@@ -1784,18 +1784,21 @@ namespace TaldeTo
 			string url = statsURL + "/wswebservices/GetEMVReceiptData.asp";
 			string senddata = request.Serialize();
 			if (timeout == 0) timeout = 60;
-			// Only an exact "1" or a case-insensitive "yes" takes the xml path; every other value,
-			// including an empty string and the Y/T forms listed on the field, is read as text
-			// here. A null xml field throws at ToLower unless it is exactly "1", since the
-			// comparison with "1" is checked first.
-			if (request.xml == "1" || request.xml.ToLower() == "yes") {
+			// As the field's contract says, 0 or anything beginning with N or F is read as text;
+			// every other value, the empty default included, takes the xml path.
+			if (Utility.safe_str_to_bool(request.xml, true)) {
 				HttpPostReply repl = Utility.HttpPost(url, senddata, timeout, Proxy, UsePreconfigProxy);
 				if (debug) {
 					reply.senddata = repl.senddata;
 					reply.recvdata = repl.recvdata;
 				}
-				// Unlike the other xml methods, this path has no SUCCESS check, so a transport
-				// failure still falls through to extraction from whatever recvdata holds.
+				if (repl.response.Trim().ToUpper() != "SUCCESS") {
+					reply.response = repl.response;
+					reply.responsecode = repl.responsecode;
+					reply.description = repl.description;
+					reply.responseurl = repl.responseurl;
+					return reply;
+				}
 				String xml = repl.recvdata;
 				reply.response = Utility.XMLExtract(xml,"response");
 				reply.responsecode = Utility.XMLExtract(xml,"responsecode");
@@ -1806,8 +1809,7 @@ namespace TaldeTo
 				// "<datablock><a/></datablock>".
 				reply.receipttext = "<datablock>" + Utility.XMLExtract(xml,"datablock") + "</datablock>";
 			} else {
-				// Any value other than "1" or "yes" lands here, and the reply is treated as plain
-				// text.
+				// 0, No, False and the like land here, and the reply is treated as plain text.
 				HttpPostReplyText repl = Utility.HttpPostText(url, senddata, timeout, Proxy, UsePreconfigProxy);
 				if (debug) {
 					reply.senddata = repl.senddata;

@@ -896,11 +896,9 @@ namespace TaldeTo
 				password = "";
 				clientid = 0;
 				siteid = 0;
-				// The date range defaults to today only. "MM/dd/yy" contains "/", which .NET
-				// replaces with the current culture's date separator, so the default text depends
-				// on the machine's culture.
-				startdate = System.DateTime.Today.ToString("MM/dd/yy");
-				enddate = System.DateTime.Today.ToString("MM/dd/yy");
+				// The date range defaults to today only, with slashes whatever the machine's culture.
+				startdate = System.DateTime.Today.ToString("MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture);
+				enddate = System.DateTime.Today.ToString("MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture);
 				firstname = "";
 				lastname = "";
 				city = "";
@@ -928,15 +926,13 @@ namespace TaldeTo
 			// serialize this message for transmission on the wire
 			public string Serialize()
 			{
-				// Unlike the other request types, these values are passed without
-				// Utility.UrlEncode.
-				return Utility.parameters(	Utility.required("username", username) +
-											Utility.and(Utility.defaulted("password", password, "")) +
-											Utility.and(Utility.required("startdate", startdate)) +
-											Utility.and(Utility.required("enddate", enddate)) +
+				return Utility.parameters(	Utility.required("username", Utility.UrlEncode(username)) +
+											Utility.and(Utility.defaulted("password", Utility.UrlEncode(password), "")) +
+											Utility.and(Utility.required("startdate", Utility.UrlEncode(startdate))) +
+											Utility.and(Utility.required("enddate", Utility.UrlEncode(enddate))) +
 											Utility.and(Utility.required("recordcountonly", recordcountonly ? "true" : "false")) +
 											Utility.and(Utility.required("maxrecords", maxrecords.ToString())) +
-											Utility.and(Utility.required("searchxml", "<search>" +
+											Utility.and(Utility.required("searchxml", Utility.UrlEncode("<search>" +
 																					Utility.optionalxml("clientid", clientid.ToString()) +
 																					Utility.xml("siteid", siteid.ToString(), true) +
 																					Utility.xml("firstname", firstname, true) +
@@ -958,7 +954,7 @@ namespace TaldeTo
 																					Utility.xml("paymenttype", paymenttype, true) +
 																					Utility.xml("approved", approved, true) +
 																					Utility.xml("hide_voids", hide_voids, true) +
-																					"</search>") ));
+																					"</search>")) ));
 			}
 		}
 		
@@ -990,8 +986,8 @@ namespace TaldeTo
 				username = "";
 				password = "";
 				siteid = 0;
-				startdate = System.DateTime.Today.ToString("MM/dd/yy");
-				enddate = System.DateTime.Today.ToString("MM/dd/yy");
+				startdate = System.DateTime.Today.ToString("MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture);
+				enddate = System.DateTime.Today.ToString("MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			// serialize this message for transmission on the wire

@@ -67,8 +67,7 @@ namespace TaldeTo
             public string transtype;
             public string amount;
             /// <summary>
-            /// Each pair is appended as an extra form field. Only the value is URL-encoded, so a
-            /// key must already be safe in a form body, with no '&amp;', '=' or spaces.
+            /// Each pair is appended as an extra form field, key and value URL-encoded.
             /// </summary>
             public Dictionary<string, string> userfields;
             public CreateSessionRequest()
@@ -187,10 +186,9 @@ namespace TaldeTo
                 password = "";
                 clientid = 0;
                 siteid = 0;
-                // The format string fixes the field order. Culture only affects the separator, so
-                // a culture whose date separator is not '/' changes the text sent.
-                startdate = DateTime.Today.ToString("MM/dd/yy");
-                enddate = DateTime.Today.ToString("MM/dd/yy");
+                // The invariant culture keeps the slashes whatever the machine's culture.
+                startdate = DateTime.Today.ToString("MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture);
+                enddate = DateTime.Today.ToString("MM/dd/yy", System.Globalization.CultureInfo.InvariantCulture);
                 sessionid = "";
                 amount = "";
                 approvedamt = "";
@@ -211,11 +209,11 @@ namespace TaldeTo
             public string Serialize()
             {
                 var xml = Utility.parameters(
-                    Utility.required("username", username)
-                    + Utility.and(Utility.defaulted("password", password, ""))
-                    + Utility.and(Utility.required("startdate", startdate))
-                    + Utility.and(Utility.required("enddate", enddate))
-                    + Utility.and(Utility.required("searchxml",
+                    Utility.required("username", Utility.UrlEncode(username))
+                    + Utility.and(Utility.defaulted("password", Utility.UrlEncode(password), ""))
+                    + Utility.and(Utility.required("startdate", Utility.UrlEncode(startdate)))
+                    + Utility.and(Utility.required("enddate", Utility.UrlEncode(enddate)))
+                    + Utility.and(Utility.required("searchxml", Utility.UrlEncode(
                         Utility.xml("search",
                             Utility.xml("clientid", clientid.ToString(), true)
                             + Utility.xml("siteid", siteid.ToString(), true)
@@ -229,7 +227,7 @@ namespace TaldeTo
                             + Utility.xml("completed", completed.ToString(), true)
                             + Utility.xml("cancelled", cancelled.ToString(), true)
                             + Utility.xml("reverseorder", reverseorder, true)
-                        , false)))
+                        , false))))
                     );
                 return xml;
             }
@@ -794,9 +792,8 @@ namespace TaldeTo
             content += "&formname=" + Utility.UrlEncode(request.formname);
             content += "&transtype=" + Utility.UrlEncode(request.transtype);
             content += "&amount=" + Utility.UrlEncode(request.amount);
-            // Same rule as CreateSessionRequest.userfields: keys go in raw, and only values are
-            // encoded.
-            foreach (KeyValuePair<string, string> kvp in request.userfields) { content += "&" + kvp.Key + "=" + Utility.UrlEncode(kvp.Value); }
+            // Same rule as CreateSessionRequest.userfields.
+            foreach (KeyValuePair<string, string> kvp in request.userfields) { content += "&" + Utility.UrlEncode(kvp.Key) + "=" + Utility.UrlEncode(kvp.Value); }
             if (timeout == 0) { timeout = 60; }
             var httpreply = Utility.HttpPost(statsurl, content, timeout, Proxy, UsePreconfigProxy);
             if (debug) { reply.senddata = httpreply.senddata; reply.recvdata = httpreply.recvdata; }
@@ -836,7 +833,7 @@ namespace TaldeTo
             content += "&sessionid=" + Utility.UrlEncode(request.sessionid);
             // These pairs are sent to the server. The reply's userfields are filled separately
             // from the response below.
-            foreach (KeyValuePair<string, string> kvp in request.userfields) { content += "&" + kvp.Key + "=" + Utility.UrlEncode(kvp.Value); }
+            foreach (KeyValuePair<string, string> kvp in request.userfields) { content += "&" + Utility.UrlEncode(kvp.Key) + "=" + Utility.UrlEncode(kvp.Value); }
             var httpreply = Utility.HttpPost(url, content, timeout, Proxy, UsePreconfigProxy);
             if (debug) { reply.senddata = httpreply.senddata; reply.recvdata = httpreply.recvdata; }
             if (httpreply.response.Trim().ToUpper() != "SUCCESS")
@@ -878,6 +875,7 @@ namespace TaldeTo
                 reply.bal = Utility.XMLExtract(xmldata, "bal");
                 reply.corporatecardindicator = Utility.XMLExtract(xmldata, "corporatecardindicator");
                 reply.processor_token = Utility.XMLExtract(xmldata, "processor_token");
+                reply.surcharge = Utility.XMLExtract(xmldata, "surcharge");
 
                 // Upper-cased names of the tags already mapped to named fields. They are passed to
                 // XMLExtractAll together with reply.userfields so those tags can be told apart
@@ -906,6 +904,7 @@ namespace TaldeTo
                 xmlKeys.Add("approvedamt".ToUpper());
                 xmlKeys.Add("tip".ToUpper());
                 xmlKeys.Add("bal".ToUpper());
+                xmlKeys.Add("surcharge".ToUpper());
                 // Adds to reply.userfields, which the constructor's Clear has just emptied.
                 Utility.XMLExtractAll(xmldata, reply.userfields, xmlKeys);
             }

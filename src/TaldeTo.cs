@@ -595,9 +595,7 @@ namespace TaldeTo
 
             foreach (KeyValuePair<string, string> pair in request.userfields)
             {
-                // Keys go onto the wire raw and only values are URL-encoded, so a key holding '&',
-                // '=' or spaces splits or corrupts the form body; keep keys to plain field names.
-                senddata = senddata + "&" + pair.Key + "=" + Utility.UrlEncode(pair.Value);
+                senddata = senddata + "&" + Utility.UrlEncode(pair.Key) + "=" + Utility.UrlEncode(pair.Value);
             }
 
             HttpPostReply recv = Utility.HttpPost(url, senddata, timeout, Proxy, UsePreconfigProxy);

@@ -645,6 +645,7 @@ namespace TaldeTo
                     Utility.xml("emvtags", this.emvtags, true) +
                     Utility.xml("emvmode", this.emvmode, true) +
                     Utility.xml("dllversion", this.dllversion, true) +
+                    Utility.xml("deferred_authorization", this.deferred_authorization, true) +
                     Utility.xml("industry_specifics", Utility.Dictionary2PipeDelimitedMatchedPairs(this.industry_specifics), true);
                 // This wraps all fields in a ProcessTransactionRequest root element. FromXML does
                 // not check the root and only looks up the inner tags.
@@ -750,6 +751,7 @@ namespace TaldeTo
                 emvtags = Utility.XMLExtract(xml, "emvtags");
                 emvmode = Utility.XMLExtract(xml, "emvmode");
                 dllversion = Utility.XMLExtract(xml, "dllversion");
+                deferred_authorization = Utility.XMLExtract(xml, "deferred_authorization");
                 string industryspecifics = Utility.XMLExtract(xml, "industry_specifics");
                 // industry_specifics is replaced by a new dictionary rather than refilled. Any
                 // reference taken to the old dictionary before FromXML no longer tracks this

@@ -110,6 +110,11 @@ namespace TaldeToTests
             Assert.Contains("emvtags: 9F2608ABCD", text.receipttext);
             Assert.DoesNotContain("<", text.receipttext);
             Assert.Contains("clientid=12", text.senddata);
+
+            var request = new Images.GetEMVReceiptDataRequest { username = "merchant", gateid = gateid };
+            Assert.StartsWith("<datablock>", root.Images.GetEMVReceiptData(request).receipttext);
+            root.statsURL = "http://127.0.0.1:" + FreePort();
+            Assert.Equal("Error", root.Images.GetEMVReceiptData(request).response);
         }
 
         [Fact]

@@ -29,7 +29,7 @@ namespace TaldeToTests
         public void SearchFindsRecordsOrCountsThem()
         {
             Sale(Visa, "10.00", lastname: "Smith", email: "ann@example.com");
-            Sale(Visa, "20.00", lastname: "Jones", email: "bo@example.com");
+            Sale(Visa, "20.00", lastname: "Jones", email: "bo+shop@example.com");
             Sale(MasterCard, "30.00", lastname: "Smith");
             var request = new Reports.SearchTransactionsRequest { username = "merchant", lastname = "smith" };
 
@@ -44,7 +44,7 @@ namespace TaldeToTests
             Assert.Equal("2", count.recordcount);
             Assert.Empty(count.transactions);
 
-            var byEmail = root.Reports.SearchTransactions(new Reports.SearchTransactionsRequest { username = "merchant", email = "bo@example.com" });
+            var byEmail = root.Reports.SearchTransactions(new Reports.SearchTransactionsRequest { username = "merchant", email = "bo+shop@example.com" });
             Assert.Equal("20.00", byEmail.transactions[0].amount);
             Assert.Single(byEmail.transactions);
         }

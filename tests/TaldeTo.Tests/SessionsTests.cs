@@ -10,6 +10,7 @@ namespace TaldeToTests
             var request = new Sessions.CreateSessionRequest { username = "merchant", password = "secret", clientid = 3, siteid = 5, formname = "paypage", transtype = transtype, amount = amount };
             request.userfields.Add("custom1", "blue");
             request.userfields.Add("invoice", "INV-9");
+            request.userfields.Add("surcharge", "0.60");
             return root.Sessions.CreateSession(request).sessionid;
         }
 
@@ -49,6 +50,7 @@ namespace TaldeToTests
             Assert.Equal("SALE", reply.transtype);
             Assert.Equal("blue", reply.userfields["custom1"]);
             Assert.Equal("INV-9", reply.userfields["invoice"]);
+            Assert.Equal("0.60", reply.surcharge);
             Assert.False(reply.userfields.ContainsKey("sessionid"));
         }
 

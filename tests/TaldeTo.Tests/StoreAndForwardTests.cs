@@ -20,6 +20,7 @@ namespace TaldeToTests
             record.Req.cardnumber = "4111111111111111";
             record.Req.amount = "10.00";
             record.Req.state = "CA";
+            record.Req.deferred_authorization = "Y";
             record.Req.industry_specifics.Add("folio", "A1");
             record.Req.industry_specifics.Add("room", "204");
 
@@ -36,6 +37,7 @@ namespace TaldeToTests
             Assert.Equal("4111111111111111", copy.Req.cardnumber);
             Assert.Equal("10.00", copy.Req.amount);
             Assert.Equal("CA", copy.Req.state);
+            Assert.Equal("Y", copy.Req.deferred_authorization);
             Assert.Equal(new Dictionary<string, string> { { "folio", "A1" }, { "room", "204" } }, copy.Req.industry_specifics);
         }
     }
