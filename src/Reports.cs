@@ -1093,7 +1093,6 @@ namespace TaldeTo
 					openauths = new List<BatchTransaction>();
 					try
 					{
-                        openauths = new List<BatchTransaction>();
                         // msg is an upper-cased copy used only for finding the closing tag
                         // regardless of case. msgraw keeps the original text, which is what gets
                         // cut and parsed, so both must be trimmed by the same length each pass.

@@ -208,7 +208,7 @@ namespace TaldeTo
             /// </summary>
             public string Serialize()
             {
-                var xml = Utility.parameters(
+                return Utility.parameters(
                     Utility.required("username", Utility.UrlEncode(username))
                     + Utility.and(Utility.defaulted("password", Utility.UrlEncode(password), ""))
                     + Utility.and(Utility.required("startdate", Utility.UrlEncode(startdate)))
@@ -217,19 +217,18 @@ namespace TaldeTo
                         Utility.xml("search",
                             Utility.xml("clientid", clientid.ToString(), true)
                             + Utility.xml("siteid", siteid.ToString(), true)
-                            + Utility.xml("sessionid", sessionid.ToString(), true)
+                            + Utility.xml("sessionid", sessionid, true)
                             + Utility.xml("amount", amount, true)
                             + Utility.xml("approvedamt", approvedamt, true)
                             + Utility.xml("transtype", transtype, true)
                             + Utility.xml("cardpart", cardpart, true)
                             + Utility.xml("approved", approved, true)
                             + Utility.xml("gateid", gateid.ToString(), true)
-                            + Utility.xml("completed", completed.ToString(), true)
-                            + Utility.xml("cancelled", cancelled.ToString(), true)
+                            + Utility.xml("completed", completed, true)
+                            + Utility.xml("cancelled", cancelled, true)
                             + Utility.xml("reverseorder", reverseorder, true)
                         , false))))
                     );
-                return xml;
             }
         }
         /// <summary>

@@ -544,7 +544,7 @@ namespace TaldeTo
                             }
                         }
                     }
-                };
+                }
             }
             /// <summary>
             /// ToXML produces a local persistence form that is the inverse of FromXML. It is not
@@ -773,13 +773,13 @@ namespace TaldeTo
                     // <request>, so keys must be valid element names. A null value is sent as an
                     // empty string. Enumeration order is dictionary order, so no particular
                     // element order is promised.
-                    industrystr += Utility.optionalxml(key, itemvalue ?? ""); ;
+                    industrystr += Utility.optionalxml(key, itemvalue ?? "");
                 }
                 // The tag names sent here differ from the property and ToXML names in a few
                 // places: version goes out as "ver", firstname and lastname as "first_name" and
                 // "last_name", and clienttransref as "client_transref". Renaming any of them
                 // changes what the gateway receives.
-                string serialStr =
+                return
                     Utility.parameters(Utility.required("username", Utility.UrlEncode(this.username ?? ""))
                     + Utility.and(Utility.defaulted("password", Utility.UrlEncode(this.password ?? ""), ""))
                         + Utility.and(Utility.required("XMLData",
@@ -878,7 +878,6 @@ namespace TaldeTo
                             )
                         ))
                     );
-                return serialStr;
             }
         }
         #endregion
@@ -914,12 +913,11 @@ namespace TaldeTo
             /// </summary>
             public string Serialize()
             {
-                string serialStr =
+                return
                     Utility.parameters(Utility.required("username", Utility.UrlEncode(this.username))
                     + Utility.and(Utility.defaulted("password", Utility.UrlEncode(this.password), ""))
                     + Utility.and(Utility.required("siteid", Utility.UrlEncode(this.siteid.ToString())))
-                    + Utility.and(Utility.defaulted("batchnumber", Utility.UrlEncode(this.batchnumber), ""))); ;
-                return serialStr;
+                    + Utility.and(Utility.defaulted("batchnumber", Utility.UrlEncode(this.batchnumber), "")));
             }
         }
         #endregion
@@ -946,12 +944,11 @@ namespace TaldeTo
             /// </summary>
             public string Serialize()
             {
-                string serialStr =
+                return
                     Utility.parameters(Utility.required("username", Utility.UrlEncode(this.username))
                     + Utility.and(Utility.defaulted("password", Utility.UrlEncode(this.password), ""))
                     + Utility.and(Utility.required("gateid", Utility.UrlEncode(this.gateid.ToString())))
                     + Utility.and(Utility.defaulted("emvtags", Utility.UrlEncode(this.emvtags), "")));
-                return serialStr;
             }
         }
         #endregion
@@ -994,7 +991,7 @@ namespace TaldeTo
             {
                 // clientid and siteid are defaulted against "0", matching their int default after
                 // ToString. gateid is not included in this request even though it is a property.
-                string serialStr = Utility.parameters(Utility.required("username", Utility.UrlEncode(this.username))
+                return Utility.parameters(Utility.required("username", Utility.UrlEncode(this.username))
                     + Utility.and(Utility.defaulted("password", Utility.UrlEncode(this.password), ""))
                     + Utility.and(Utility.defaulted("clientid", Utility.UrlEncode(this.clientid.ToString()), "0"))
                     + Utility.and(Utility.defaulted("siteid", Utility.UrlEncode(this.siteid.ToString()), "0"))
@@ -1004,7 +1001,6 @@ namespace TaldeTo
                     + Utility.and(Utility.defaulted("encryption_type", Utility.UrlEncode(this.encryption_type), ""))
                     + Utility.and(Utility.defaulted("transtype", Utility.UrlEncode(this.transtype), ""))
                     + Utility.and(Utility.defaulted("amount", Utility.UrlEncode(this.amount), "")));
-                return serialStr;
             }
         }
         #endregion
@@ -1039,7 +1035,7 @@ namespace TaldeTo
             public string Serialize()
             {
                 // gateid exists as a property but is not part of this serialized request.
-                string serialStr =
+                return
                     Utility.parameters(Utility.required("username", Utility.UrlEncode(this.username))
                     + Utility.and(Utility.defaulted("password", Utility.UrlEncode(this.password), ""))
                     + Utility.and(Utility.defaulted("clientid", Utility.UrlEncode(this.clientid.ToString()), "0"))
@@ -1048,7 +1044,6 @@ namespace TaldeTo
                     + Utility.and(Utility.defaulted("trackdata", Utility.UrlEncode(this.trackdata), ""))
                     + Utility.and(Utility.defaulted("emvtags", Utility.UrlEncode(this.emvtags), ""))
                     + Utility.and(Utility.defaulted("encryption_type", Utility.UrlEncode(this.encryption_type), "")));
-                return serialStr;
             }
         }
         #endregion
@@ -1084,7 +1079,7 @@ namespace TaldeTo
             {
                 // Unlike the surcharge and BIN count requests, this one sends gateid. It is
                 // defaulted against "0".
-                string serialStr =
+                return
                     Utility.parameters(Utility.required("username", Utility.UrlEncode(this.username))
                     + Utility.and(Utility.defaulted("password", Utility.UrlEncode(this.password), ""))
                     + Utility.and(Utility.defaulted("clientid", Utility.UrlEncode(this.clientid.ToString()), "0"))
@@ -1094,7 +1089,6 @@ namespace TaldeTo
                     + Utility.and(Utility.defaulted("trackdata", Utility.UrlEncode(this.trackdata), ""))
                     + Utility.and(Utility.defaulted("emvtags", Utility.UrlEncode(this.emvtags), ""))
                     + Utility.and(Utility.defaulted("encryption_type", Utility.UrlEncode(this.encryption_type), "")));
-                return serialStr;
             }
         }
         #endregion
