@@ -538,19 +538,19 @@ namespace TaldeTo
                         // cutting from the untouched text. This relies on ToUpper keeping the
                         // string's length, so positions in the copy match positions in the
                         // original.
-                        var _Sessionslower = (_Sessions ?? "").ToUpper();
+                        var _SessionsUpper = (_Sessions ?? "").ToUpper();
                         var _SessionsOriginal = _Sessions ?? "";
-                        while (_Sessionslower.Contains("</SESSION>"))
+                        while (_SessionsUpper.Contains("</SESSION>"))
                         {
                             // The 10 is the length of "</SESSION>", so each cut takes one whole
                             // row including its closing tag. For "<session>..</session>rest", the
                             // row is everything up to and including "</session>", and "rest" is
                             // left for the next pass.
-                            var sessionstring = _SessionsOriginal.Substring(0, _Sessionslower.IndexOf("</SESSION>") + 10);
+                            var sessionstring = _SessionsOriginal.Substring(0, _SessionsUpper.IndexOf("</SESSION>") + 10);
                             // Both copies must lose exactly the same number of characters, or
                             // later indexes found in the upper-cased copy would point into the
                             // wrong place in the original.
-                            _Sessionslower = _Sessionslower.Remove(0, sessionstring.Length);
+                            _SessionsUpper = _SessionsUpper.Remove(0, sessionstring.Length);
                             _SessionsOriginal = _SessionsOriginal.Remove(0, sessionstring.Length);
                             var session = new Session();
                             // Each tag is looked up only inside this one row, so a tag missing
@@ -668,14 +668,14 @@ namespace TaldeTo
                     fields = new Dictionary<string, string>();
                     try
                     {
-                        var _Fieldslower = (_Fields ?? "").ToUpper();
+                        var _FieldsUpper = (_Fields ?? "").ToUpper();
                         var _FieldsOriginal = _Fields ?? "";
-                        while (_Fieldslower.Contains("</FIELD>"))
+                        while (_FieldsUpper.Contains("</FIELD>"))
                         {
                             // The 8 is the length of "</FIELD>", with the same cut-in-step scheme
                             // as the sessions parser above.
-                            var fieldstring = _FieldsOriginal.Substring(0, _Fieldslower.IndexOf("</FIELD>") + 8);
-                            _Fieldslower = _Fieldslower.Remove(0, fieldstring.Length);
+                            var fieldstring = _FieldsOriginal.Substring(0, _FieldsUpper.IndexOf("</FIELD>") + 8);
+                            _FieldsUpper = _FieldsUpper.Remove(0, fieldstring.Length);
                             _FieldsOriginal = _FieldsOriginal.Remove(0, fieldstring.Length);
                             var fieldname = Utility.XMLExtract(fieldstring, "fieldname");
                             var fieldvalue = Utility.XMLExtract(fieldstring, "fieldvalue");
@@ -781,7 +781,7 @@ namespace TaldeTo
         public CreateSessionReply CreateSession(CreateSessionRequest request, int timeout = 60)
         {
             var reply = new CreateSessionReply();
-            string statsurl = statsURL + "/soft/createsession.asp";
+            string url = statsURL + "/soft/createsession.asp";
             string content = "";
             content += "username=" + Utility.UrlEncode(request.username);
             content += "&password=" + Utility.UrlEncode(request.password);
@@ -794,7 +794,7 @@ namespace TaldeTo
             // Same rule as CreateSessionRequest.userfields.
             foreach (KeyValuePair<string, string> kvp in request.userfields) { content += "&" + Utility.UrlEncode(kvp.Key) + "=" + Utility.UrlEncode(kvp.Value); }
             if (timeout == 0) { timeout = 60; }
-            var httpreply = Utility.HttpPost(statsurl, content, timeout, Proxy, UsePreconfigProxy);
+            var httpreply = Utility.HttpPost(url, content, timeout, Proxy, UsePreconfigProxy);
             if (debug) { reply.senddata = httpreply.senddata; reply.recvdata = httpreply.recvdata; }
             if (httpreply.response.Trim().ToUpper() != "SUCCESS")
             {
