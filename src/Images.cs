@@ -335,11 +335,11 @@ namespace TaldeTo
 			/// </summary>
 			public int gateid;
 			/// <summary>
-			/// Image Filt Type
+			/// Image File Type
 			/// </summary>
 			public string filetype;
 			/// <summary>
-			/// Strem of Image Data
+			/// Stream of Image Data
 			/// </summary>
 			public string imagedata;
     		/// <summary>
@@ -356,8 +356,8 @@ namespace TaldeTo
     		/// <param name="Password">The password.</param> 
     		/// <param name="Siteid">Client Id </param>
     		/// <param name="Gateid">The GateId.</param> 
-    		/// <param name="Filetype">Image Filt Type</param> 
-    		/// <param name="Imagedata">Strem of Image Data</param> 
+    		/// <param name="Filetype">Image File Type</param> 
+    		/// <param name="Imagedata">Stream of Image Data</param> 
 			public UploadCheckRequest(string Username,  string Password,  int Siteid,  int Gateid,  string Filetype,  string Imagedata)
 			{
 				Clear();
@@ -418,11 +418,11 @@ namespace TaldeTo
 			/// </summary>
 			public int gateid;
 			/// <summary>
-			/// Image Filt Type
+			/// Image File Type
 			/// </summary>
 			public string filetype;
 			/// <summary>
-			/// Strem of Image Data
+			/// Stream of Image Data
 			/// </summary>
 			public string imagedata;
     		/// <summary>
@@ -439,8 +439,8 @@ namespace TaldeTo
     		/// <param name="Password">The password.</param> 
     		/// <param name="Siteid">Client Id </param>
     		/// <param name="Gateid">The GateId.</param> 
-    		/// <param name="Filetype">Image Filt Type</param> 
-    		/// <param name="Imagedata">Strem of Image Data</param> 
+    		/// <param name="Filetype">Image File Type</param> 
+    		/// <param name="Imagedata">Stream of Image Data</param> 
 			public UploadReceiptRequest(string Username,  string Password,  int Siteid,  int Gateid,  string Filetype,  string Imagedata)
 			{
 				Clear();
@@ -501,11 +501,11 @@ namespace TaldeTo
 			/// </summary>
 			public int gateid;
 			/// <summary>
-			/// Image Filt Type
+			/// Image File Type
 			/// </summary>
 			public string filetype;
 			/// <summary>
-			/// Strem of Image Data
+			/// Stream of Image Data
 			/// </summary>
 			public string imagedata;
     		/// <summary>
@@ -522,8 +522,8 @@ namespace TaldeTo
     		/// <param name="Password">The password.</param> 
     		/// <param name="Siteid">Client Id </param>
     		/// <param name="Gateid">The GateId.</param> 
-    		/// <param name="Filetype">Image Filt Type</param> 
-    		/// <param name="Imagedata">Strem of Image Data</param> 
+    		/// <param name="Filetype">Image File Type</param> 
+    		/// <param name="Imagedata">Stream of Image Data</param> 
 			public UploadSignatureRequest(string Username,  string Password,  int Siteid,  int Gateid,  string Filetype,  string Imagedata)
 			{
 				Clear();
@@ -604,7 +604,7 @@ namespace TaldeTo
 			/// </summary>
 			public int edge;
 			/// <summary>
-			/// Show inut border
+			/// Show input border
 			/// </summary>
 			public bool border;
 			/// <summary>
@@ -630,7 +630,7 @@ namespace TaldeTo
     		/// <param name="PenWidth">The width of the pen that created the signature</param> 
     		/// <param name="Transparent">Image should be transparent</param> 
     		/// <param name="Edge">Number of pixels from edge to show signature</param> 
-    		/// <param name="Border">Show inut border</param> 
+    		/// <param name="Border">Show input border</param> 
     		/// <param name="TestMode">Use the SignatureTest image</param> 
 			public GetSignatureImageRequest(string Username,  string Password,  int Gateid,  string FileType,  int Width,  int Height,  int PenWidth,  bool Transparent,  int Edge,  bool Border,  bool TestMode)
 			{
