@@ -553,8 +553,7 @@ namespace TaldeTo
             /// </summary>
             public string ToXML()
             {
-                string xmlstring = "";
-                xmlstring +=
+                string xmlstring =
                     Utility.xml("username", this.username, true) +
                     Utility.xml("password", this.password, true) +
                     Utility.xml("clientid", this.clientid.ToString(), true) +
